@@ -1,4 +1,3 @@
-using Money.ViewModel;
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;

@@ -5,6 +5,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 
 namespace Money.Droid
 {
@@ -18,6 +19,17 @@ namespace Money.Droid
             await Task.Delay(TimeSpan.FromSeconds(0));
 
             StartActivity(typeof(MainActivity));
+        }
+    }
+
+    [Activity]
+    public class MainActivity : FormsAppCompatActivity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            Forms.Init(this, savedInstanceState);
+            LoadApplication(new App());
         }
     }
 }
