@@ -20,6 +20,7 @@ namespace Money.View
 
             Global.UpdateCatName = false;
             Global.UpdateCatBudget = false;
+            Global.SetBudgetChangeValue = 0;
             entryName.Focus();
         }
 

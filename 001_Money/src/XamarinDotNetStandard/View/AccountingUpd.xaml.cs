@@ -23,6 +23,7 @@ namespace Money.View
             base.OnAppearing();
 
             actAcc = (Accounting)this.BindingContext;
+            Global.AccountingID = actAcc.ID;
 
             if (actAcc.ID == 1)
             {
