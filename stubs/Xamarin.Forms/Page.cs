@@ -79,6 +79,8 @@ namespace Xamarin.Forms
 
     public class NavigationPage : Page, INavigation
     {
+        const int TransitionMilliseconds = 250;
+
         readonly List<Page> stack = new List<Page>();
 
         public NavigationPage(Page root)
@@ -103,12 +105,14 @@ namespace Xamarin.Forms
             return Task.CompletedTask;
         }
 
-        public Task<Page> PopAsync()
+        // As an animated pop does, the page below appears when the transition has ended.
+        public async Task<Page> PopAsync()
         {
             var page = CurrentPage;
             stack.Remove(page);
+            await Task.Delay(TransitionMilliseconds);
             CurrentPage.SendAppearing();
-            return Task.FromResult(page);
+            return page;
         }
     }
 }
