@@ -105,13 +105,16 @@ namespace Xamarin.Forms
             return Task.CompletedTask;
         }
 
-        // As an animated pop does, the page below appears when the transition has ended.
+        // As an animated pop does, the page below appears when the transition has ended,
+        // unless another page has been pushed over it by then.
         public async Task<Page> PopAsync()
         {
             var page = CurrentPage;
             stack.Remove(page);
+            var below = CurrentPage;
             await Task.Delay(TransitionMilliseconds);
-            CurrentPage.SendAppearing();
+            if (CurrentPage == below)
+                below.SendAppearing();
             return page;
         }
     }

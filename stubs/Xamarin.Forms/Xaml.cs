@@ -109,10 +109,9 @@ namespace Xamarin.Forms.Xaml
         Type Resolve(XName name)
         {
             var space = name.NamespaceName;
-            var fullName = space == Forms ? "Xamarin.Forms." + name.LocalName
-                : space.StartsWith("clr-namespace:") ? space.Substring(14).Split(';')[0] + "." + name.LocalName : null;
+            var fullName = (space == Forms ? "Xamarin.Forms" : space.Replace("clr-namespace:", "").Split(';')[0]) + "." + name.LocalName;
             var assemblies = root.GetType().Assembly.GetReferencedAssemblies().Select(Assembly.Load).Append(root.GetType().Assembly);
-            return assemblies.Select(a => fullName == null ? null : a.GetType(fullName)).FirstOrDefault(t => t != null)
+            return assemblies.Select(a => a.GetType(fullName)).FirstOrDefault(t => t != null)
                 ?? throw new XamlParseException("Type " + name.LocalName + " not found in xmlns " + space);
         }
 

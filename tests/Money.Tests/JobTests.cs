@@ -32,7 +32,6 @@ namespace Money.Tests
         {
             CreateBudget("Winter", new DateTime(2026, 11, 20), new DateTime(2027, 2, 3));
 
-            Wait(() => Months("Winter").Count == 4, "the months");
             Assert.Equal(new[] { "2026 November", "2026 December", "2027 January", "2027 February" },
                 Months("Winter").Select(m => m.Year + " " + m.Mon));
             Assert.Contains("Winter | CHF | From | 2026 November | Until | 2027 February | Budget | Expenses | Result | 0.00 | 0.00 | 0.00",
@@ -74,7 +73,7 @@ namespace Money.Tests
 
             WaitRows("Budget list", rows => rows.Count == 0);
             Assert.Empty(Table<Accounting>());
-            Assert.True(Alerted("Confirmation: Do you really want to delete this budget?"));
+            Assert.Equal(new[] { "Confirmation: Do you really want to delete this budget?" }, Alerts);
         }
 
         [Fact]
@@ -228,6 +227,11 @@ namespace Money.Tests
             Tap("Add");
             WaitPage<EntryCapt>();
             Book("2026-01-21", "Bread", "5");
+            WaitRows("Entry list", rows => rows.Count == 2);
+            // Opened anew, the list has no refresh still to come after a save.
+            Back();
+            Open("Category list", "Food");
+            WaitPage<EntryList>();
             WaitRows("Entry list", rows => rows.Count == 2);
 
             Type("Entry search descriptions", "GROC");

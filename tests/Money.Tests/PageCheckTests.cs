@@ -27,7 +27,7 @@ namespace Money.Tests
                 "Selection: Please select an item in the list",
                 "Selection: Please select an item in the list",
                 "Confirmation: Do you really want to delete this budget?"
-            }, Host.Alerts);
+            }, Alerts);
             Assert.Single(Rows("Budget list"));
             Assert.Single(Table<Accounting>());
         }
@@ -56,7 +56,7 @@ namespace Money.Tests
                 "Input: The end year must be 1 higher than or equal to the start year",
                 "Input: The end year can only be plus 1 to the start year",
                 "Input: The end month must be greater than the start month"
-            }, Host.Alerts);
+            }, Alerts);
 
             Tap("Button cancel");
             WaitPage<AccountingList>();
@@ -70,7 +70,7 @@ namespace Money.Tests
             Select("Budget list", "Example");
             Tap("Edit");
             WaitPage<AccountingList>();
-            Assert.Equal(new[] { "Prolong: This example can't be prolonged!" }, Host.Alerts);
+            Assert.Equal(new[] { "Prolong: This example can't be prolonged!" }, Alerts);
 
             CreateBudget("Garden", new DateTime(2026, 3, 1), new DateTime(2026, 5, 1));
             Select("Budget list", "Garden");
@@ -88,7 +88,7 @@ namespace Money.Tests
                 "Input: The end date must be higher than the previous end date",
                 "Input: The end year must be 1 higher than or equal to the start year",
                 "Input: Please enter the fields with red labels"
-            }, Host.Alerts.Skip(1));
+            }, Alerts.Skip(1));
 
             Tap("Button cancel");
             WaitPage<AccountingList>();
@@ -114,14 +114,14 @@ namespace Money.Tests
             Type("Name", "Food");
             Type("Budget", "10");
             Tap("Button save");
-            Wait(() => Host.Alerts.Count == 4, "the duplicate's alert");
+            Wait(() => Alerts.Count == 4, "the duplicate's alert");
             Assert.Equal(new[]
             {
                 "Input: Please enter the fields with red labels",
                 "Input: Please enter the fields with red labels",
                 "Input: Budget must be greater than or equal 0",
                 "Input: A category with the same name exists already, please change the name"
-            }, Host.Alerts);
+            }, Alerts);
 
             Tap("Button cancel");
             WaitPage<CatList>();
@@ -147,7 +147,7 @@ namespace Money.Tests
             }
 
             Assert.Single(Table<Entry>());
-            Assert.Empty(Host.Alerts);
+            Assert.Empty(Alerts);
             Assert.Equal(25.5m, Budget("Example").Total_Expenditures);
         }
     }

@@ -39,7 +39,7 @@ namespace Money.Tests
 
         public void Dispose()
         {
-            Assert.Empty(Host.Errors);
+            Assert.Empty(Host.Invoke(() => Host.Errors.ToList()));
         }
 
         protected static Page Page => Host.CurrentPage;
@@ -93,7 +93,7 @@ namespace Money.Tests
             return Host.Invoke(() => List(list).LogicalChildren.First(row => Host.Texts(row).Contains(rowText)));
         }
 
-        protected static bool Alerted(string alert) => Host.Invoke(() => Host.Alerts.Contains(alert));
+        protected static List<string> Alerts => Host.Invoke(() => Host.Alerts.ToList());
 
         protected static List<T> Table<T>() where T : new() => Global.DB.Table<T>().ToListAsync().Result;
 
@@ -122,6 +122,8 @@ namespace Money.Tests
             Tap("Button save");
             WaitPage<AccountingList>();
             WaitRows("Budget list", rows => rows.Any(row => row.StartsWith(name + " |")));
+            var months = (end.Year - start.Year) * 12 + end.Month - start.Month + 1;
+            Wait(() => Months(name).Count == months, "the months of " + name);
         }
 
         // From the budget list: the budget's months, then the month's categories.
