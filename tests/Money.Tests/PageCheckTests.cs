@@ -97,6 +97,21 @@ namespace Money.Tests
         }
 
         [Fact]
+        public void ProlongAcrossTheNewYearAddsTheRestOfTheOldYearAndTheNewMonths()
+        {
+            CreateBudget("Garden", new DateTime(2026, 3, 1), new DateTime(2026, 5, 1));
+            Select("Budget list", "Garden");
+            Tap("Edit");
+            WaitPage<AccountingUpd>();
+            Pick("End date", new DateTime(2027, 2, 1));
+            Tap("Button save");
+
+            Wait(() => Months("Garden").Count == 12, "the new months");
+            Assert.Equal(new[] { "2026 June", "2026 July", "2026 August", "2026 September", "2026 October", "2026 November", "2026 December", "2027 January", "2027 February" },
+                Months("Garden").Skip(3).Select(m => m.Year + " " + m.Mon));
+        }
+
+        [Fact]
         public void CategoryCaptureRefusesEmptyUnreadableNegativeAndDuplicateInput()
         {
             OpenMonth("Example", "January");
@@ -127,6 +142,34 @@ namespace Money.Tests
             WaitPage<CatList>();
             Assert.Equal(12, Table<Cat>().Count);
             Assert.Equal(100m, Budget("Example").Total_Budget);
+        }
+
+        [Fact]
+        public void CategoryAndBookingListsAskForASelectionAndKeepARowOnCancel()
+        {
+            OpenMonth("Example", "January");
+            Tap("Edit");
+            Tap("Delete");
+            Select("Category list", "Food");
+            Tap("Delete");
+            Open("Category list", "Food");
+            WaitPage<EntryList>();
+            Tap("Edit");
+            Tap("Delete");
+            Select("Entry list", "Groceries");
+            Tap("Delete");
+
+            Assert.Equal(new[]
+            {
+                "Selection: Please select an item in the list",
+                "Selection: Please select an item in the list",
+                "Attention: Do you really want to delete this category from every month with reverse expenses and budgets and delete all included bookings?",
+                "Selection: Please select an item in the list",
+                "Selection: Please select an item in the list",
+                "Confirmation: Do you really want to delete this Entry?"
+            }, Alerts);
+            Assert.Single(Rows("Entry list"));
+            Assert.Equal((12, 1), (Table<Cat>().Count, Table<Entry>().Count));
         }
 
         [Fact]
