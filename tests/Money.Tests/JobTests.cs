@@ -52,9 +52,7 @@ namespace Money.Tests
             WaitPage<MonthList>();
             Back();
 
-            Select("Budget list", "Garden");
-            Tap("Edit");
-            WaitPage<AccountingUpd>();
+            Prolong("Garden");
             Pick("End date", new DateTime(2026, 7, 1));
             Tap("Button save");
 

@@ -73,9 +73,7 @@ namespace Money.Tests
             Assert.Equal(new[] { "Prolong: This example can't be prolonged!" }, Alerts);
 
             CreateBudget("Garden", new DateTime(2026, 3, 1), new DateTime(2026, 5, 1));
-            Select("Budget list", "Garden");
-            Tap("Edit");
-            WaitPage<AccountingUpd>();
+            Prolong("Garden");
             Pick("End date", new DateTime(2026, 4, 1));
             Tap("Button save");
             Pick("End date", new DateTime(2028, 1, 1));
@@ -100,9 +98,7 @@ namespace Money.Tests
         public void ProlongAcrossTheNewYearAddsTheRestOfTheOldYearAndTheNewMonths()
         {
             CreateBudget("Garden", new DateTime(2026, 3, 1), new DateTime(2026, 5, 1));
-            Select("Budget list", "Garden");
-            Tap("Edit");
-            WaitPage<AccountingUpd>();
+            Prolong("Garden");
             Pick("End date", new DateTime(2027, 2, 1));
             Tap("Button save");
 

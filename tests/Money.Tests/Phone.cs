@@ -126,6 +126,14 @@ namespace Money.Tests
             Wait(() => Months(name).Count == months, "the months of " + name);
         }
 
+        // Select the budget, then toolbar Edit.
+        protected static void Prolong(string budget)
+        {
+            Select("Budget list", budget);
+            Tap("Edit");
+            WaitPage<Money.View.AccountingUpd>();
+        }
+
         // From the budget list: the budget's months, then the month's categories.
         protected static void OpenMonth(string budget, string month)
         {
