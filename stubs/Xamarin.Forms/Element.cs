@@ -2,6 +2,7 @@
 // that this project's code and XAML use. Nothing is rendered.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -22,6 +23,7 @@ namespace Xamarin.Forms
     {
         object bindingContext;
         bool ownBindingContext;
+        bool settingFromSource;
         readonly Dictionary<PropertyInfo, Binding> bindings = new Dictionary<PropertyInfo, Binding>();
         internal readonly Dictionary<string, object> Names = new Dictionary<string, object>();
 
@@ -44,7 +46,7 @@ namespace Xamarin.Forms
         {
             bindingContext = value;
             foreach (var binding in bindings)
-                binding.Key.SetValue(this, binding.Value.GetValue(value, binding.Key.PropertyType));
+                SetFromSource(binding.Key, binding.Value);
             foreach (var child in LogicalChildren)
                 if (!child.ownBindingContext)
                     child.ApplyBindingContext(value);
@@ -54,7 +56,28 @@ namespace Xamarin.Forms
         {
             bindings[property] = binding;
             if (bindingContext != null)
+                SetFromSource(property, binding);
+        }
+
+        void SetFromSource(PropertyInfo property, Binding binding)
+        {
+            settingFromSource = true;
+            try
+            {
                 property.SetValue(this, binding.GetValue(bindingContext, property.PropertyType));
+            }
+            finally
+            {
+                settingFromSource = false;
+            }
+        }
+
+        // A value the user changed goes back to the bound property, as a two-way binding does.
+        internal void UpdateSource(string propertyName, object value)
+        {
+            var binding = bindings.FirstOrDefault(b => b.Key.Name == propertyName).Value;
+            if (binding != null && !settingFromSource && bindingContext != null)
+                binding.SetValue(bindingContext, value);
         }
 
         public T FindByName<T>(string name)
@@ -78,6 +101,25 @@ namespace Xamarin.Forms
         {
             var value = string.IsNullOrEmpty(Path) ? source : source?.GetType().GetProperty(Path)?.GetValue(source);
             return Xaml.XamlLoader.Convert(value, targetType, StringFormat);
+        }
+
+        // A value that doesn't convert to the property's type leaves the property as it is.
+        internal void SetValue(object source, object value)
+        {
+            var property = string.IsNullOrEmpty(Path) ? null : source.GetType().GetProperty(Path);
+            if (property == null || !property.CanWrite)
+                return;
+            var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+            try
+            {
+                property.SetValue(source, value == null ? null : Convert.ChangeType(value, type, CultureInfo.CurrentCulture));
+            }
+            catch (FormatException)
+            {
+            }
+            catch (OverflowException)
+            {
+            }
         }
     }
 
@@ -179,7 +221,10 @@ namespace Xamarin.Forms
                 var changed = text != value;
                 text = value;
                 if (changed)
+                {
+                    UpdateSource(nameof(Text), value);
                     TextChanged?.Invoke(this, new TextChangedEventArgs());
+                }
             }
         }
     }

@@ -53,13 +53,15 @@ namespace Money.Tests
             Back();
 
             Prolong("Garden");
+            Type("Currency", "EUR");
             Pick("End date", new DateTime(2026, 7, 1));
             Tap("Button save");
 
             Wait(() => Months("Garden").Count == 5 && Cats(Months("Garden")[4]).Count == 1, "the new months");
             Assert.Equal(new[] { "June", "July" }, Months("Garden").Skip(3).Select(m => m.Mon));
             Assert.All(Months("Garden").Skip(3), m => Assert.Equal(new[] { "Seeds" }, Cats(m).Select(c => c.Name)));
-            WaitRows("Budget list", rows => rows.Any(row => row.StartsWith("Garden | CHF | From | 2026 March | Until | 2026 July")));
+            Assert.Equal("EUR", Budget("Garden").Currency);
+            WaitRows("Budget list", rows => rows.Any(row => row.StartsWith("Garden | EUR | From | 2026 March | Until | 2026 July")));
         }
 
         [Fact]
