@@ -2,7 +2,6 @@
 // that this project's code and XAML use. Nothing is rendered.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -109,10 +108,9 @@ namespace Xamarin.Forms
             var property = string.IsNullOrEmpty(Path) ? null : source.GetType().GetProperty(Path);
             if (property == null || !property.CanWrite)
                 return;
-            var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
             try
             {
-                property.SetValue(source, value == null ? null : Convert.ChangeType(value, type, CultureInfo.CurrentCulture));
+                property.SetValue(source, Xaml.XamlLoader.Convert(value, property.PropertyType, null));
             }
             catch (FormatException)
             {
