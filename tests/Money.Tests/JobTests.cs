@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Android.App;
 using System.Reflection;
+using Money.DateService;
 using Money.Model;
 using Money.View;
 using Telerik.XamarinForms.Chart;
@@ -36,6 +37,11 @@ namespace Money.Tests
                 Months("Winter").Select(m => m.Year + " " + m.Mon));
             Assert.Contains("Winter | CHF | From | 2026 November | Until | 2027 February | Budget | Expenses | Result | 0.00 | 0.00 | 0.00",
                 Rows("Budget list"));
+
+            // Past the page's one-year check, the program's own save makes every month of a longer span.
+            Host.Invoke(() => dsAccounting.SaveAccounting(new Accounting { Name = "Studies", BeginY = 2026, BeginM = 11, EndY = 2028, EndM = 2 }));
+            Wait(() => Table<Accounting>().Any(a => a.Name == "Studies") && Months("Studies").Count == 16, "the months of 2027");
+            Assert.Equal(Enumerable.Range(0, 16).Select(k => new DateTime(2026, 11, 1).AddMonths(k)), Months("Studies").Select(m => m.Date));
         }
 
         [Fact]
@@ -62,6 +68,20 @@ namespace Money.Tests
             Assert.All(Months("Garden").Skip(3), m => Assert.Equal(new[] { "Seeds" }, Cats(m).Select(c => c.Name)));
             Assert.Equal("EUR", Budget("Garden").Currency);
             WaitRows("Budget list", rows => rows.Any(row => row.StartsWith("Garden | EUR | From | 2026 March | Until | 2026 July")));
+
+            // Past the page's one-year check, the program's own prolong fills every year between.
+            var garden = Budget("Garden");
+            garden.EndY = 2028;
+            garden.EndM = 2;
+            Host.Invoke(() =>
+            {
+                Global.PreEndYear = 2026;
+                Global.PreEndMonth = 7;
+                dsAccounting.UpdateAccounting(garden);
+            });
+            Wait(() => Months("Garden").Count == 24 && Cats(Months("Garden")[23]).Count == 1, "the months of 2027 and 2028");
+            Assert.Equal(Enumerable.Range(0, 24).Select(k => new DateTime(2026, 3, 1).AddMonths(k)), Months("Garden").Select(m => m.Date));
+            Assert.All(Months("Garden"), m => Assert.Equal("Seeds", Cats(m).Single().Name));
         }
 
         [Fact]
@@ -240,6 +260,15 @@ namespace Money.Tests
             Assert.Empty(Rows("Entry list"));
             Type("Entry search descriptions", "");
             Assert.Equal(2, Rows("Entry list").Count);
+
+            // A booking without a description makes a search report no result.
+            Global.DB.InsertAsync(new Entry { Cat_ID = Global.CatID, Amount = 1 }).Wait();
+            Back();
+            Open("Category list", "Food");
+            WaitPage<EntryList>();
+            WaitRows("Entry list", rows => rows.Count == 3);
+            Type("Entry search descriptions", "GROC");
+            Assert.Equal(new[] { "Input: No result" }, Alerts);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Money.View
                 catch (Exception)
                 {
                     DisplayAlert("Input", "No result", "Ok");
-                    throw;
+                    return;
                 }
                 if (IL.Count > 0)
                 {

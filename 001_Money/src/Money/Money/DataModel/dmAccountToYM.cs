@@ -70,20 +70,23 @@ namespace Money.DataModel
                     m.Accounting_ID = Global.AccountingID;
                     await Global.DB.InsertAsync(m);
                 }
-                for (int j = 1; j < EndMonth + 1; j++)
+                for (int y = StartYear + 1; y < EndYear + 1; y++)
                 {
-                    Month m = new Model.Month();
-                    m.Year = EndYear;
-                    m.intMon = j;
-                    m.Mon = arrMonth[j-1];
-                    DateTime dt = new DateTime(EndYear, j, 1);
-                    m.Date = dt;
-                    m.StateColor = "LightSeaGreen";
-                    m.Month_Expenditures = 0;
-                    m.Month_Budget = 0;
-                    m.Month_Difference = 0;
-                    m.Accounting_ID = Global.AccountingID;
-                    await Global.DB.InsertAsync(m);
+                    for (int j = 1; j < (y == EndYear ? EndMonth + 1 : 13); j++)
+                    {
+                        Month m = new Model.Month();
+                        m.Year = y;
+                        m.intMon = j;
+                        m.Mon = arrMonth[j-1];
+                        DateTime dt = new DateTime(y, j, 1);
+                        m.Date = dt;
+                        m.StateColor = "LightSeaGreen";
+                        m.Month_Expenditures = 0;
+                        m.Month_Budget = 0;
+                        m.Month_Difference = 0;
+                        m.Accounting_ID = Global.AccountingID;
+                        await Global.DB.InsertAsync(m);
+                    }
                 }
 
             }
@@ -150,27 +153,30 @@ namespace Money.DataModel
                         await Global.DB.InsertAsync(cat);
                     }
                 }
-                for (int i = 1; i < ActEndMonth + 1; i++)
+                for (int y = PreEndYear + 1; y < ActEndYear + 1; y++)
                 {
-                    Month Mon = new Model.Month();
-                    Mon.Year = ActEndYear;
-                    Mon.intMon = i;
-                    Mon.Mon = arrMonth[i - 1];
-                    DateTime dt = new DateTime(ActEndYear, i, 1);
-                    Mon.Date = dt;
-                    Mon.StateColor = "LightSeaGreen";
-                    Mon.Month_Expenditures = 0;
-                    Mon.Month_Budget = 0;
-                    Mon.Month_Difference = 0;
-                    Mon.Accounting_ID = accounting.ID;
-                    await Global.DB.InsertAsync(Mon);
-                    //Add Cats
-                    foreach (Money.Model.Cat o in Global.ListProlongCats)
+                    for (int i = 1; i < (y == ActEndYear ? ActEndMonth + 1 : 13); i++)
                     {
-                        Money.Model.Cat cat = new Money.Model.Cat();
-                        cat.Name = o.Name;
-                        cat.Month_ID = Mon.ID;
-                        await Global.DB.InsertAsync(cat);
+                        Month Mon = new Model.Month();
+                        Mon.Year = y;
+                        Mon.intMon = i;
+                        Mon.Mon = arrMonth[i - 1];
+                        DateTime dt = new DateTime(y, i, 1);
+                        Mon.Date = dt;
+                        Mon.StateColor = "LightSeaGreen";
+                        Mon.Month_Expenditures = 0;
+                        Mon.Month_Budget = 0;
+                        Mon.Month_Difference = 0;
+                        Mon.Accounting_ID = accounting.ID;
+                        await Global.DB.InsertAsync(Mon);
+                        //Add Cats
+                        foreach (Money.Model.Cat o in Global.ListProlongCats)
+                        {
+                            Money.Model.Cat cat = new Money.Model.Cat();
+                            cat.Name = o.Name;
+                            cat.Month_ID = Mon.ID;
+                            await Global.DB.InsertAsync(cat);
+                        }
                     }
                 }
             }
