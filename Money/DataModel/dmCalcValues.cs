@@ -66,11 +66,11 @@ namespace Money.DataModel
             decimal TotalExpenses = new decimal();
             foreach (Month o in MonthList)
             {
-                Money.Model.Cat Catlist = await Global.DB.Table<Money.Model.Cat>().Where(i => i.Month_ID == o.ID && i.Name == cat.Name).FirstOrDefaultAsync();
-                TotalBudget -= Catlist.Cat_Budget;
-                TotalExpenses -= Catlist.Cat_Expenditures;
-                o.Month_Budget -= Catlist.Cat_Budget;
-                o.Month_Expenditures -= Catlist.Cat_Expenditures;
+                Money.Model.Cat ActCat = await Global.DB.Table<Money.Model.Cat>().Where(i => i.Month_ID == o.ID && i.Name == cat.Name).FirstOrDefaultAsync();
+                TotalBudget -= ActCat.Cat_Budget;
+                TotalExpenses -= ActCat.Cat_Expenditures;
+                o.Month_Budget -= ActCat.Cat_Budget;
+                o.Month_Expenditures -= ActCat.Cat_Expenditures;
                 decimal DDif = o.Month_Budget - o.Month_Expenditures;
                 o.Month_Difference = DDif;
                 if (DDif >= 0)
@@ -81,7 +81,7 @@ namespace Money.DataModel
                 {
                     o.StateColor = "Red";
                 }
-                await Global.DB.DeleteAsync(Catlist);
+                await Global.DB.DeleteAsync(ActCat);
                 await Global.DB.UpdateAsync(o);
             }
 
@@ -106,25 +106,25 @@ namespace Money.DataModel
         {
             //Summe Ausgaben der GesamtdatenListe 
             
-            var SomeActCat = await Global.DB.Table<Entry>()
+            var ActCatEntries = await Global.DB.Table<Entry>()
                           .Where(i => i.Cat_ID == Global.CatID).ToListAsync();
 
-            decimal SumActCat = SomeActCat.Sum(i => i.Amount);
+            decimal SumActCat = ActCatEntries.Sum(i => i.Amount);
             //Aktualisierung CAT_Entry
-            Money.Model.Cat Catlist = await Global.DB.Table<Money.Model.Cat>().Where(i => i.ID == Global.CatID).FirstOrDefaultAsync();
-            decimal PreActCat = Catlist.Cat_Expenditures;
+            Money.Model.Cat ActCat = await Global.DB.Table<Money.Model.Cat>().Where(i => i.ID == Global.CatID).FirstOrDefaultAsync();
+            decimal PreActCat = ActCat.Cat_Expenditures;
             decimal PlusActCat = SumActCat - PreActCat;
-            Catlist.Cat_Expenditures = SumActCat;
-            Catlist.Cat_Difference = Catlist.Cat_Budget - SumActCat;
-            if (Catlist.Cat_Difference < 0)
+            ActCat.Cat_Expenditures = SumActCat;
+            ActCat.Cat_Difference = ActCat.Cat_Budget - SumActCat;
+            if (ActCat.Cat_Difference < 0)
             {
-                Catlist.StateColor = "Red";
+                ActCat.StateColor = "Red";
             }
-            else if (Catlist.Cat_Difference >= 0)
+            else if (ActCat.Cat_Difference >= 0)
             {
-                Catlist.StateColor = "LightSeaGreen";
+                ActCat.StateColor = "LightSeaGreen";
             }
-            await Global.DB.UpdateAsync(Catlist);
+            await Global.DB.UpdateAsync(ActCat);
 
             //Übertrag Kat. auf Monatsobjekt
             var ActMonth = await Global.DB.Table<Month>()

@@ -8,8 +8,8 @@ namespace Money.DataModel
     {
         public static async void InsCatInMonths(string Name, int Month_ID)
         {
-            var ListMonths2 = await Global.DB.Table<Month>().Where(i => i.Accounting_ID == Global.AccountingID && i.ID != Month_ID).ToListAsync();
-            foreach (Month o in ListMonths2)
+            var ListMonths = await Global.DB.Table<Month>().Where(i => i.Accounting_ID == Global.AccountingID && i.ID != Month_ID).ToListAsync();
+            foreach (Month o in ListMonths)
             {
                 Cat cat = new Cat();
                 cat.Name = Name;
@@ -21,8 +21,8 @@ namespace Money.DataModel
 
         public static async void UpdCatInMonths(string preName, string newName, int Month_ID)
         {
-            var ListMonths3 = await Global.DB.Table<Month>().Where(i => i.Accounting_ID == Global.AccountingID && i.ID != Month_ID).ToListAsync();
-            foreach (Month o in ListMonths3)
+            var ListMonths = await Global.DB.Table<Month>().Where(i => i.Accounting_ID == Global.AccountingID && i.ID != Month_ID).ToListAsync();
+            foreach (Month o in ListMonths)
             {
                 //ListCats
                 Cat act = await Global.DB.Table<Cat>().Where(i => i.Name == preName && i.Month_ID == o.ID).FirstOrDefaultAsync();
@@ -36,8 +36,8 @@ namespace Money.DataModel
             int ActMonth_ID = cat.Month_ID;
             string CatName = cat.Name;
             //ListMonths
-            var ListMonths3 = await Global.DB.Table<Month>().Where(i => i.Accounting_ID == Global.AccountingID && i.ID != ActMonth_ID).ToListAsync();
-            foreach (Month o in ListMonths3)
+            var ListMonths = await Global.DB.Table<Month>().Where(i => i.Accounting_ID == Global.AccountingID && i.ID != ActMonth_ID).ToListAsync();
+            foreach (Month o in ListMonths)
             {
                 //ListCats
                 Cat act = await Global.DB.Table<Cat>().Where(i => i.Name == CatName && i.Month_ID == o.ID).FirstOrDefaultAsync();

@@ -76,9 +76,9 @@ namespace Money.View
 
                 if (!await DisplayAlert("Attention", "Do you really want to delete this category from every month with reverse expenses and budgets and delete all included bookings?", "Ok", "Cancel"))
                     return;
-                var ID = lvCat.SelectedItem as Cat;
-                DataService.dsCat.DeleteCat(ID);
-                CList.Remove(ID);
+                var actCat = lvCat.SelectedItem as Cat;
+                DataService.dsCat.DeleteCat(actCat);
+                CList.Remove(actCat);
                 lvCat.ItemsSource = null;
                 lvCat.ItemsSource = CList;
             }
