@@ -42,8 +42,7 @@ namespace Money.DataModel
                     m.Year = StartYear;
                     m.intMon = i;
                     m.Mon = arrMonth[i-1];
-                    DateTime dt = new DateTime(StartYear,i,1);
-                    m.Date = dt;
+                    m.Date = new DateTime(StartYear,i,1);
                     m.StateColor = "LightSeaGreen";
                     m.Month_Expenditures = 0;
                     m.Month_Budget = 0;
@@ -61,8 +60,7 @@ namespace Money.DataModel
                     m.Year = StartYear;
                     m.intMon = i;
                     m.Mon = arrMonth[i-1];
-                    DateTime dt = new DateTime(StartYear, i, 1);
-                    m.Date = dt; 
+                    m.Date = new DateTime(StartYear, i, 1);
                     m.StateColor = "LightSeaGreen";
                     m.Month_Expenditures = 0;
                     m.Month_Budget = 0;
@@ -78,8 +76,7 @@ namespace Money.DataModel
                         m.Year = y;
                         m.intMon = j;
                         m.Mon = arrMonth[j-1];
-                        DateTime dt = new DateTime(y, j, 1);
-                        m.Date = dt;
+                        m.Date = new DateTime(y, j, 1);
                         m.StateColor = "LightSeaGreen";
                         m.Month_Expenditures = 0;
                         m.Month_Budget = 0;
@@ -110,8 +107,7 @@ namespace Money.DataModel
                     Mon.Year = ActEndYear;
                     Mon.intMon = i;
                     Mon.Mon = arrMonth[i - 1];
-                    DateTime dt = new DateTime(ActEndYear, i, 1);
-                    Mon.Date = dt;
+                    Mon.Date = new DateTime(ActEndYear, i, 1);
                     Mon.StateColor = "LightSeaGreen";
                     Mon.Month_Expenditures = 0;
                     Mon.Month_Budget = 0;
@@ -136,8 +132,7 @@ namespace Money.DataModel
                     Mon.Year = PreEndYear;
                     Mon.intMon = i;
                     Mon.Mon = arrMonth[i - 1];
-                    DateTime dt = new DateTime(PreEndYear, i, 1);
-                    Mon.Date = dt;
+                    Mon.Date = new DateTime(PreEndYear, i, 1);
                     Mon.StateColor = "LightSeaGreen";
                     Mon.Month_Expenditures = 0;
                     Mon.Month_Budget = 0;
@@ -161,8 +156,7 @@ namespace Money.DataModel
                         Mon.Year = y;
                         Mon.intMon = i;
                         Mon.Mon = arrMonth[i - 1];
-                        DateTime dt = new DateTime(y, i, 1);
-                        Mon.Date = dt;
+                        Mon.Date = new DateTime(y, i, 1);
                         Mon.StateColor = "LightSeaGreen";
                         Mon.Month_Expenditures = 0;
                         Mon.Month_Budget = 0;

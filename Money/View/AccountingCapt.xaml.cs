@@ -66,10 +66,10 @@ namespace Money.View
             }
             if (IsFailure) { await DisplayAlert("Input", "Please enter the fields with red labels", "Ok"); return; }
 
-            int BeginYear = (Int32)req_datePickerStart.Date.Value.Year;
-            int EndYear = (Int32)req_datePickerEnd.Date.Value.Year;
-            int BeginMonth = (Int32)req_datePickerStart.Date.Value.Month;
-            int EndMonth = (Int32)req_datePickerEnd.Date.Value.Month;
+            int BeginYear = req_datePickerStart.Date.Value.Year;
+            int EndYear = req_datePickerEnd.Date.Value.Year;
+            int BeginMonth = req_datePickerStart.Date.Value.Month;
+            int EndMonth = req_datePickerEnd.Date.Value.Month;
 
             if (BeginYear > EndYear) { 
                 await DisplayAlert("Input", "The end year must be 1 higher than or equal to the start year", "Ok");

@@ -70,17 +70,13 @@ namespace Money.View
                 return;
             }
 
-            DateTime kt = req_datePickerEnd.Date.Value;
-
-            System.Int32 kz = req_datePickerEnd.Date.Value.Year;
-
-            if (kt <= Global.PreEndDate)
+            if (req_datePickerEnd.Date.Value <= Global.PreEndDate)
             {
                 await this.DisplayAlert("Input", "The end date must be higher than the previous end date", "Ok");
                 return;
             }
 
-            if ((kz - ActStartYear) > 1)
+            if ((req_datePickerEnd.Date.Value.Year - ActStartYear) > 1)
             {
                 await this.DisplayAlert("Input", "The end year must be 1 higher than or equal to the start year", "Ok");
                 return;

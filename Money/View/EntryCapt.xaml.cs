@@ -53,7 +53,7 @@ namespace Money.View
             SaveItem.sDatum = dDate.Date.Value.ToShortDateString();
 
             if (!string.IsNullOrWhiteSpace(entryName.Text))
-                SaveItem.Description = entryName.Text.ToString();
+                SaveItem.Description = entryName.Text;
             else
                 SaveItem.Description = "";
 			
